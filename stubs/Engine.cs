@@ -51,6 +51,7 @@ namespace UnityEngine
         /// <summary>Drops the old scene, builds the new one, wakes it and runs its first frame.</summary>
         public static void LoadScene(string sceneName)
         {
+            foreach (MonoBehaviour m in behaviours.Where(b => b.live).ToList()) { m.live = false; m.Call("OnDisable"); }
             objects.Clear(); behaviours.Clear(); invokes.Clear(); routines.Clear();
             scene++;
             loading = true;
