@@ -80,7 +80,7 @@ public static class Game
                         text.AppendLine(Name(pair.Key) + ": " + pair.Value[i]);
             }
         }
-        return text.ToString().TrimEnd();
+        return text.Length == 0 ? "(no change)" : text.ToString().TrimEnd();
     }
 
     static Vector3 Target(string target)

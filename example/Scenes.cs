@@ -370,7 +370,7 @@ public static class Scenes
         }
         foreach (GameObject b in Children(rewardParent, rewards))
         {
-            Add<ObjManager>(b);
+            Add<ObjManager>(b).btn = b;
             Click(b, () => unlock(b));
         }
     }
