@@ -147,15 +147,27 @@ public class RewardManager : MonoBehaviour
 
     void OnEnable()
     {
+		HeyzapHandler.Instance.OnRewardedVideoAdResultComplete += RewardedVideoAdResultComplete;
+		HeyzapHandler.Instance.OnRewardedVideoAdResultIncomplete += RewardedVideoAdResultIncomplete;
+		HeyzapHandler.Instance.OnRewardedVideoAdAvailable += RewardedVideoAdAvailable;
+		HeyzapHandler.Instance.OnRewardedVideoAdFetchFailed += RewardedVideoAdFetchFailed;
+		HeyzapHandler.Instance.OnRewardedVideoAdShowFailed += RewardedVideoAdShowFailed;
+		HeyzapHandler.Instance.PreloadRewardedVideoAd ();
     }
 
     void OnDisable()
     {
+		HeyzapHandler.Instance.OnRewardedVideoAdResultComplete -= RewardedVideoAdResultComplete;
+		HeyzapHandler.Instance.OnRewardedVideoAdResultIncomplete -= RewardedVideoAdResultIncomplete;
+		HeyzapHandler.Instance.OnRewardedVideoAdAvailable -= RewardedVideoAdAvailable;
+		HeyzapHandler.Instance.OnRewardedVideoAdFetchFailed -= RewardedVideoAdFetchFailed;
+		HeyzapHandler.Instance.OnRewardedVideoAdShowFailed -= RewardedVideoAdShowFailed;
     }
 
     public void ShowRewardedAd()
     {
 		Debug.Log ("RewardAd - ShowRewardedAd - Begin");
+		HeyzapHandler.Instance.ShowRewardedVideoAds ();
     }
 
 	private void RewardedVideoAdResultComplete(string adTag){
