@@ -136,8 +136,8 @@ public class CommonManager : MonoBehaviour{
 		string curLevel = string.Empty;
 		curLevel = PlayerPrefs.GetString("Level");
 		print(levelsComplete.Length);
-		// Each character of the saved string fills one level slot. A string longer than 18
-		// characters throws.
+		// Each character of the saved string fills one level slot, and an unset slot is saved as
+		// "0". A string longer than 18 characters throws.
 		for (int i = 0; i < curLevel.Length; i++)
 		{
 			levelsComplete[i] = curLevel[i].ToString();
@@ -146,7 +146,7 @@ public class CommonManager : MonoBehaviour{
 		curLevel = string.Empty;
 		for (int i = 0; i < levelsComplete.Length; i++)
 		{
-			curLevel += levelsComplete[i];
+			curLevel += levelsComplete[i] ?? "0";
 		}
 		PlayerPrefs.SetString("Level", curLevel);
 		print("STR "+curLevel);
