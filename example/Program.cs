@@ -46,7 +46,7 @@ public static class Game
     {
         string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         var before = Snapshot();
-        string scene = Scenes.Current;
+        int loads = Scenes.Loads;
         Engine.Output.Clear();
         bool reached = true;
         try
@@ -67,9 +67,9 @@ public static class Game
         catch (IndexOutOfRangeException) { return Help; }
         var text = new StringBuilder();
         if (!reached) text.AppendLine("refused: " + w[1] + " takes no tap or drag now");
-        if (scene != Scenes.Current) text.AppendLine("scene " + Scenes.Current);
+        if (loads != Scenes.Loads) text.AppendLine("scene " + Scenes.Current);
         foreach (string o in Engine.Output) text.AppendLine("  " + o);
-        if (scene == Scenes.Current)
+        if (loads == Scenes.Loads)
         {
             var after = Snapshot();
             foreach (var pair in after)

@@ -18,6 +18,7 @@ public static class Scenes
 {
     public static readonly Dictionary<string, GameObject> Paths = new Dictionary<string, GameObject>();
     public static string Current;
+    public static int Loads;
     static int placed;
     static SettingsManager settings;
     static Camera camera;
@@ -37,6 +38,7 @@ public static class Scenes
         Paths.Clear();
         placed = 0;
         Current = name;
+        Loads++;
         camera = new GameObject("Main Camera").AddComponent<Camera>();
         camera.transform.position = new Vector3(0, 0, -100);
         settings = new GameObject("SettingPanel").AddComponent<SettingsManager>();
@@ -161,6 +163,7 @@ public static class Scenes
         foreach (GameObject b in reward.rewardBtns) Click(b, () => reward.rewardAdClick(b));
         Click(Obj("adPop1/Yes", reward.adPop1), reward.closeAndPlayAd);
         Click(Obj("adPop2/Close", reward.adPop2), () => reward.adPop2.SetActive(false));
+        Manager<AdHandlerDebugger>("AdHandlerDebugger");
     }
 
     static void Menu()
@@ -406,7 +409,6 @@ public static class Scenes
         Fill(video, "");
         On(video.OnComplete, decor.VideoAdComplete);
         On(video.OnAvailable, decor.VideoAdAvailable);
-        Manager<AdHandlerDebugger>("AdHandlerDebugger");
     }
 
     static void Box()
