@@ -190,6 +190,8 @@ public class Jobs : Play
         Assert.True(Taps("Panel3PropsParent/2"));
         Run("click p3BtnDown");
         Assert.True(Shown("p3BtnUp") && !Shown("p3BtnDown") && !Shown("Panel3PropsParent/2"));
+        Run("click p2BtnDown", "wait 0.3", "drag Scroll2 Scroll2");
+        Assert.True(Shown("p2BtnUp") && Shown("p2BtnDown"));
         for (int part = 0; part < 5; part++) Run($"click panel2/{part}", $"drag Panel3PropsParent/1 modelParts[{part}]");
         Assert.Equal("part4Sprs[7]", SpriteOf("modelParts[4]"));
         Run("click doneBtn");
