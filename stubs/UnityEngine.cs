@@ -166,7 +166,7 @@ namespace UnityEngine
         internal Transform parentT;
         internal List<Transform> children = new List<Transform>();
 
-        public Transform parent { get { return parentT; } set { SetParent(value); } }
+        public Transform parent { get { return parentT; } }
         public Vector3 position
         {
             get { return parentT == null ? localPosition : parentT.position + localPosition; }
@@ -226,7 +226,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
