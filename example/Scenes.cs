@@ -400,25 +400,32 @@ public static class Scenes
         Click(decor.p2BtnDown, () => decor.ShowPanel2Content(1));
         Scrollbar scroll = Add<Scrollbar>(Obj("Scroll2", decor.panel2));
         scroll.onValueChanged.AddListener(_ => decor.Scroll2(scroll));
-        Click(Obj("popups[0]/Play", decor.popups[0]), decor.PlayVideoAds);
         Click(decor.doneBtn, decor.LevelFinished);
         On(decor.OnComplete, decor.LevelFinished1);
         Load(decor.nextBtn, "Box");
+        VideoPopups(decor.videoAdObj, decor.popups, decor.PlayVideoAds, decor.VideoAdComplete, decor.VideoAdAvailable);
+    }
 
-        var video = decor.videoAdObj.AddComponent<VideoAdsManager>();
+    /// <summary>The reward popups of Decor and Box (0: play a video, 1: none to give), each with Close, and the video bridge.</summary>
+    static void VideoPopups(GameObject videoAdObj, GameObject[] popups, UnityAction play, UnityAction complete, UnityAction available)
+    {
+        Click(Obj("popups[0]/Play", popups[0]), play);
+        foreach (GameObject p in popups) Click(Obj(Path(p) + "/Close", p), () => p.SetActive(false));
+        var video = videoAdObj.AddComponent<VideoAdsManager>();
         Fill(video, "");
-        On(video.OnComplete, decor.VideoAdComplete);
-        On(video.OnAvailable, decor.VideoAdAvailable);
+        On(video.OnComplete, complete);
+        On(video.OnAvailable, available);
+        On(video.OnNotReady, () => popups[1].SetActive(true));
     }
 
     static void Box()
     {
         var box = Manager<BoxManager>("BoxManager");
-        Fill(box, "", "topSprs=6 leftSprs=6 leftHSprs=6 rightSprs=6 rightHSprs=6 ribben2Sprs=6 panel3PropsCount=6 hitValue=3 defaultStart=true levelMode=Box modelParts=3 popups=2 modelPartImgs=7 particles=2 modelPropsSpr=18 panel3PropsSpr=18 propsGaps=5,5,5 p3Groups=42,42,42");
+        Fill(box, "", "topSprs=6 leftSprs=6 leftHSprs=6 rightSprs=6 rightHSprs=6 ribben2Sprs=6 panel3PropsCount=6 hitValue=3 defaultStart=true levelMode=Box isRewardAvailable=true rewardIds=2,8 modelParts=3 popups=2 modelPartImgs=7 particles=2 modelPropsSpr=18 panel3PropsSpr=18 propsGaps=5,5,5 p3Groups=42,42,42");
         ((RectTransform)box.panel3.transform).sizeDelta = new Vector2(300, 700);
         Add<Animator>(box.panel3);
         box.sideBtns = new[] { box.left, box.right, box.ribben1 };
-        Props(box.Panel3PropsParent, box.rewardBtnsParent, 4, 0, box.BeginDrag, box.OnDrag, box.EndDrag, box.UnlockReward);
+        Props(box.Panel3PropsParent, box.rewardBtnsParent, 4, 2, box.BeginDrag, box.OnDrag, box.EndDrag, box.UnlockReward);
         Under(box.panel3, box.Panel3PropsParent, box.p3BtnUp, box.p3BtnDown);
         Under(box.donet, box.modelPartImgs.Select(i => i.gameObject).ToArray());
         Hide(box.modelParts.Concat(box.popups).ToArray());
@@ -433,6 +440,7 @@ public static class Scenes
         Click(box.p3BtnUp, () => box.ShowPanel3Props(-2));
         Click(box.doneBtn, box.ChangePart);
         Load(box.nextBtn, "Money");
+        VideoPopups(box.videoAdObj, box.popups, box.PlayVideoAds, box.VideoAdComplete, box.VideoAdAvailable);
     }
 
     static void Money()

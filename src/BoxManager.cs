@@ -141,7 +141,7 @@ public class BoxManager : MonoBehaviour {
 	public void UnlockReward(GameObject obj){
 		curRewardBtn = obj;
 		// Stores the button so the later ad-complete callback knows which item to unlock.
-		VideoAdComplete ();
+		popups[isVideoAdAvailable ? 0 : 1].SetActive(true);
 	}
 	public void PlayVideoAds(){
 		popups[0].SetActive(false);

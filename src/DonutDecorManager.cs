@@ -149,7 +149,7 @@ public class DonutDecorManager : MonoBehaviour
     public void UnlockReward(GameObject obj)
     {
         curRewardBtn = obj;
-        VideoAdComplete();
+        popups[isVideoAdAvailable ? 0 : 1].SetActive(true);
     }
 
     public void PlayVideoAds()

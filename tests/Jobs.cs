@@ -186,6 +186,8 @@ public class Jobs : Play
         Assert.Equal("creamSprs[8]", SpriteOf("cream"));
         Assert.True(Shown("rewardBtnsParent/0") && !Taps("Panel3PropsParent/2"));
         Run("click rewardBtnsParent/0");
+        Assert.True(Shown("popups[0]") && !Taps("Panel3PropsParent/2"));
+        Run("click popups[0]/Play");
         Assert.Equal(1, PlayerPrefs.GetInt("Decor0"));
         Assert.True(Taps("Panel3PropsParent/2"));
         Run("click p3BtnDown");
@@ -201,10 +203,15 @@ public class Jobs : Play
     }
 
     [Fact]
-    public void Box_BoxesTheDonutAndTiesTheRibbon()
+    public void Box_FreesALockedBoxByVideoThenBoxesTheDonutAndTiesTheRibbon()
     {
         CommonManager.donut[0] = Sprite.Placeholder("decorated");
+        Load("Box", "click rewardBtnsParent/0");
+        Assert.True(Shown("popups[0]") && !Taps("Panel3PropsParent/2"));
+        Run("click popups[0]/Play");
+        Assert.Equal(1, PlayerPrefs.GetInt("Box0"));
         Load("Box");
+        Assert.True(Taps("Panel3PropsParent/2") && !Shown("rewardBtnsParent/0"));
         Assert.Equal("decorated", SpriteOf("modelPartImgs[0]"));
         Run("drag Panel3PropsParent/1 modelParts[0]", "click doneBtn", "click left", "click right");
         Assert.Equal("leftHSprs[1]", SpriteOf("left"));

@@ -147,6 +147,21 @@ public class Rules : Play
     }
 
     [Fact]
+    public void ALockedItemStaysLockedWithoutAVideoOrWhenTheVideoFails()
+    {
+        HeyzapHandler.Instance.hasVideo = false;
+        Load("Box", "click popups[1]/Close", "click rewardBtnsParent/0");
+        Assert.True(Shown("popups[1]") && !Shown("popups[0]") && !Taps("Panel3PropsParent/2"));
+
+        HeyzapHandler.Instance.hasVideo = true;
+        Load("Decor", "click panel2/0", "click rewardBtnsParent/0", "click popups[0]/Play", "click panel2/1", "click rewardBtnsParent/0");
+        Assert.True(Shown("popups[0]") && !Shown("popups[1]"));
+        Run("click popups[0]/Play");
+        Assert.True(Shown("popups[1]") && !Taps("Panel3PropsParent/3"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Decor1"));
+    }
+
+    [Fact]
     public void TheSidePanelButtonsShrinkToFitAndStack()
     {
         Load("Decor");
