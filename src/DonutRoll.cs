@@ -152,7 +152,7 @@ public class DonutRoll : MonoBehaviour
             dist = curObj.getDistance(DonutFinal);
             if (dist < 3)
             {
-                curObj.EnableDrag(false);
+                CutPiece.EnableDrag(false);
                 CutPiece.setAlpha(1f);
                 CutPiece.SetActive(false);
                 DonutFinal.SetActive(true);

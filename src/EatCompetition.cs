@@ -125,7 +125,7 @@ public class EatCompetition : MonoBehaviour
         }
         for (int g = 0; g < 3; g++)
         {
-            CommonManager.winnersOrder[g] = WinnerOrder[g];
+            CommonManager.winnersOrder[g] = charNo[WinnerOrder[g]];
         }
     }
 

@@ -134,6 +134,7 @@ public class MenuCleanManager : MonoBehaviour {
 	void ReEnter(){
 		
 		// curCharId*3 selects the eye group for that customer's slot.
+		charEyes [CommonManager.curCharId*3+CommonManager.charSprIds [CommonManager.curCharId]].SetActive (false);
 		charEyes [CommonManager.curCharId*3+CommonManager.charSprIds [2]].SetActive (true);
 		moveChars [CommonManager.curCharId].SetSprite (charSprs [CommonManager.charSprIds [2]], 100, true);
 		moveChars [CommonManager.curCharId].moveTo (moveChars [CommonManager.curCharId], movePos1s [CommonManager.curCharId], 2f, gameObject, "ShowPopup",CommonManager.curCharId);

@@ -35,10 +35,10 @@ public class MoneyManager : MonoBehaviour {
 	void Start ()
 	{
 		SetModelSprites ();
-		// The same CommonManager.curCharId picks both the sprite and the eye object, so charSprs
-		// and Eye must share one order.
-		chars [0].SetSprite (charSprs [CommonManager.curCharId],100);
-		Eye [CommonManager.curCharId].SetActive (true);
+		// The character in the customer's slot (charSprIds[curCharId]) picks both the sprite and
+		// the eye object, so charSprs and Eye must share one order.
+		chars [0].SetSprite (charSprs [CommonManager.charSprIds [CommonManager.curCharId]],100);
+		Eye [CommonManager.charSprIds [CommonManager.curCharId]].SetActive (true);
 		GenerateCorrency ();
 		// Coins stay locked until the drawer is opened in AnimDra.
 		parentObj.gameObject.EnableDrag (false);

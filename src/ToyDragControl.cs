@@ -40,6 +40,7 @@ public class ToyDragControl : MonoBehaviour
     {
         this.gameObject.VisibleObj(false);
         curAnimal = animals[count];
+        isPlaced = false;
         arrow.SetPosition(curAnimal);
         arrow.SetActive(true);
         curAnimal.EnableDrag(true);
@@ -93,8 +94,7 @@ public class ToyDragControl : MonoBehaviour
         {
             if (curId == 0)
             {
-                // isPlaced is never set back to false, so piece 0 is required first only for the
-                // first animal of the level.
+                // ShowArrow sets isPlaced back to false, so each animal needs piece 0 first.
                 isPlaced = true;
                 VisibleEndObj();
             }

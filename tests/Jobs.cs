@@ -49,6 +49,7 @@ public class Jobs : Play
         Assert.False(Shown("popups[1]"));
         Run("wait 4.1");
         Assert.True(Shown("popups[1]"));
+        Assert.Equal(new[] { 3 + CommonManager.charSprIds[2] }, Enumerable.Range(3, 3).Where(i => Shown($"charEyes[{i}]")));
         Assert.Equal(O("movePos1s[1]").transform.position, O("moveChars[1]").transform.position);
     }
 
@@ -74,7 +75,11 @@ public class Jobs : Play
         foreach (string a in new[] { "Clean.animals[0]", "Clean.animals[1]" })
             Run("click " + a, "drag Clean.towel Clean.dust[1] 200", "wait 2.1");
         foreach (string a in new[] { "Drag.animals[0]", "Drag.animals[1]" })
-            Run("click " + a, "drag Drag.dragItems[0] Drag.model", "drag Drag.dragItems[1] Drag.model", "drag Drag.dragItems[2] Drag.model", "wait 2.1");
+        {
+            Run("click " + a, "drag Drag.dragItems[1] Drag.model");
+            Assert.True(Shown("Drag.dragItems[1]") && !Shown("Drag.dragItemsEnd[1]"));
+            Run("drag Drag.dragItems[0] Drag.model", "drag Drag.dragItems[1] Drag.model", "drag Drag.dragItems[2] Drag.model", "wait 2.1");
+        }
         Assert.False(CommonManager.isMenuStepComplete[1]);
         Run("click Monkey.animals[0]");
         for (int i = 0; i < 4; i++) Run("drag Monkey.pin Monkey.stetch");
@@ -158,7 +163,9 @@ public class Jobs : Play
             Assert.False(Shown("nextBtn"));
             Run("drag Bowl RollTray", "drag roller doughSmall 305");
             Assert.Equal(1f, O("doughFinal").transform.localScale.x, 2);
-            Run($"drag Tools[{cutter}] RollTray", "click DyeLarge", "wait 1.4", "drag CutPiece DonutFinal");
+            Run($"drag Tools[{cutter}] RollTray", "click DyeLarge");
+            Assert.False(Taps("CutPiece"));
+            Run("wait 1.4", "drag CutPiece DonutFinal");
             Assert.Equal(cutter, PlayerPrefs.GetInt("DonetId"));
         }
         Assert.True(Shown("nextBtn") && Shown("DonutFinal"));
@@ -227,7 +234,10 @@ public class Jobs : Play
     public void Money_PaysTheChangeThenHandsOverTheBill()
     {
         PlayerPrefs.SetInt("Money", 16);
+        (CommonManager.charSprIds, CommonManager.curCharId) = (new[] { 2, 0, 1 }, 1);
         Load("Money", "click dra", "wait 0.6");
+        Assert.Equal("charSprs[0]", SpriteOf("chars[0]"));
+        Assert.True(Shown("Eye[0]") && !Shown("Eye[1]"));
         // 16 is one 10, one 5 and one 1: groups 2, 1 and 0.
         Assert.Equal(new[] { "10", "5", "1" }, Enumerable.Range(0, 3).Select(i => O($"parentObj/{i}").name));
         for (int group = 2; group >= 0; group--) Run($"drag parentObj/0 moneyies[{group}]");
@@ -251,9 +261,12 @@ public class Jobs : Play
         Run("wait 2");
         Assert.True(Shown("nextBtn") && !Taps("donut[1]"));
         int[] counts = Enumerable.Range(0, 3).Select(i => int.Parse(O($"countTxt[{i}]").GetComponent<Text>().text)).ToArray();
-        Assert.Equal(counts.Max(), counts[CommonManager.winnersOrder[0]]);
-        Assert.Equal(counts.Min(), counts[CommonManager.winnersOrder[2]]);
+        int[] seats = Manager<EatCompetition>().charNo;
+        Assert.Equal(seats[System.Array.IndexOf(counts, counts.Max())], CommonManager.winnersOrder[0]);
+        Assert.Equal(seats[System.Array.IndexOf(counts, counts.Min())], CommonManager.winnersOrder[2]);
         Assert.Equal(new[] { 0, 1, 2 }, CommonManager.winnersOrder.OrderBy(n => n));
+        Run("click nextBtn");
+        Assert.Equal($"charSpr[{CommonManager.winnersOrder[0]}]", SpriteOf("chars[0]"));
     }
 
     [Fact]

@@ -19,6 +19,8 @@ public abstract class Play
         CommonManager.dress = new Sprite[6];
         CommonManager.isDoorOpened = false;
         CommonManager.isDonutReady = false;
+        CommonManager.charSprIds = new int[3];
+        CommonManager.curCharId = 0;
         HeyzapHandler.Instance.hasVideo = true;
         UnityEngine.Random.InitState(7);
     }

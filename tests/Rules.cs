@@ -126,7 +126,7 @@ public class Rules : Play
         var eat = Manager<EatCompetition>();
         eat.donutCount = counts.ToList();
         eat.gameObject.SendMessage("checkWinner");
-        Assert.Equal(order, CommonManager.winnersOrder);
+        Assert.Equal(order.Select(seat => eat.charNo[seat]), CommonManager.winnersOrder);
     }
 
     [Fact]
