@@ -13,6 +13,8 @@ using UnityEngine.UI;
 public static class Game
 {
     const string Help = "commands: click PATH | down PATH | up PATH | drag PATH TARGET [N] | wait SECONDS | load SCENE | show [PATH] | quit";
+    /// <summary>The words that each command needs, itself included.</summary>
+    static readonly Dictionary<string, int> Words = new Dictionary<string, int> { ["click"] = 2, ["down"] = 2, ["up"] = 2, ["drag"] = 3, ["wait"] = 2, ["load"] = 2, ["show"] = 1 };
 
     public static void Main(string[] args)
     {
@@ -45,26 +47,40 @@ public static class Game
     public static string Run(string line)
     {
         string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0 || !Words.TryGetValue(w[0], out int need) || w.Length < need) return Help;
+        float seconds = 0;
+        int moves = 1;
+        if (w[0] == "wait" && !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) return Help;
+        if (w[0] == "drag" && w.Length > 3 && !int.TryParse(w[3], out moves)) return Help;
+        if (w[0] == "load" && !Scenes.Names.Contains(w[1])) return "no scene " + w[1] + "; scenes: " + string.Join(", ", Scenes.Names);
+        GameObject go = null;
+        Vector3 target = default;
+        try
+        {
+            if (w.Length > 1 && w[0] != "wait" && w[0] != "load") go = Find(w[1]);
+            if (w[0] == "drag") target = Target(w[2]);
+        }
+        catch (ArgumentException e) { return e.Message; }
+        catch (FormatException) { return Help; }
+        if (w[0] == "show") return Show(go);
         var before = Snapshot();
         int loads = Scenes.Loads;
         Engine.Output.Clear();
         bool reached = true;
+        // What the game's code throws is logged as Unity's console would, and play goes on.
         try
         {
             switch (w[0])
             {
-                case "click": reached = Engine.Click(Find(w[1])); break;
-                case "down": reached = Engine.Down(Find(w[1])); break;
-                case "up": reached = Engine.Up(Find(w[1])); break;
-                case "drag": reached = Engine.Drag(Find(w[1]), Target(w[2]), w.Length > 3 ? int.Parse(w[3]) : 1); break;
-                case "wait": Engine.Wait(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
+                case "click": reached = Engine.Click(go); break;
+                case "down": reached = Engine.Down(go); break;
+                case "up": reached = Engine.Up(go); break;
+                case "drag": reached = Engine.Drag(go, target, moves); break;
+                case "wait": Engine.Wait(seconds); break;
                 case "load": Engine.LoadScene(w[1]); break;
-                case "show": return Show(w.Length > 1 ? Find(w[1]) : null);
-                default: return Help;
             }
         }
-        catch (ArgumentException e) { return e.Message; }
-        catch (IndexOutOfRangeException) { return Help; }
+        catch (Exception e) { Engine.Output.Add(e.GetType().Name + ": " + e.Message); }
         var text = new StringBuilder();
         if (!reached) text.AppendLine("refused: " + w[1] + " takes no tap or drag now");
         if (loads != Scenes.Loads) text.AppendLine("scene " + Scenes.Current);

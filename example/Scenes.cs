@@ -34,7 +34,6 @@ public static class Scenes
 
     public static void Build(string name)
     {
-        if (!builders.ContainsKey(name)) throw new ArgumentException("no scene " + name + "; scenes: " + string.Join(", ", Names));
         Paths.Clear();
         placed = 0;
         Current = name;
@@ -216,6 +215,7 @@ public static class Scenes
         Under(drag.gameObject, drag.dragItems);
         Under(drag.model, drag.dragItemsEnd);
         Hide(drag.arrow, drag.runObj);
+        drag.gameObject.VisibleObj(false);
         for (int i = 0; i < drag.dragItems.Length; i++)
         {
             Name(i.ToString(), drag.dragItems[i]);
@@ -226,6 +226,7 @@ public static class Scenes
         Fill(monkey, "Monkey.", "animals=1 animalParts=1 stetchSprs=5");
         Under(monkey.gameObject, monkey.model, monkey.modelPos, monkey.runObj, monkey.pin, monkey.stetch);
         Hide(monkey.arrow, monkey.runObj);
+        monkey.gameObject.VisibleObj(false);
         Drags(monkey.pin, monkey.BeginDrag, _ => monkey.Drag(), _ => monkey.EndDrag());
 
         var setup = Manager<ToysetupManager>("ToysetupManager");
@@ -448,10 +449,11 @@ public static class Scenes
         var money = Manager<MoneyManager>("MoneyManager");
         Fill(money, "", "moneyies=4 customers=1 Eye=3 chars=1 moeneySprs=4 charSprs=3 rsVals=1,5,10,20");
         Add<ObjManager>(money.moneyObj).btn = money.moneyObj;
+        Add<ObjManager>(money.dragBill);
         Drags(money.moneyObj, money.BeginDrag, money.OnDrag, money.HitTest);
         Drags(money.dragBill, money.BeginDrag, money.OnDrag, money.HitTest1);
         Hide(money.Eye.Append(money.moneyObj).ToArray());
-        Hide(money.nextBtn, money.arrow, money.bill, money.dragBill);
+        Hide(money.nextBtn, money.arrow, money.hand, money.bill, money.dragBill);
         Lock(money.dra);
         Click(money.dra, money.AnimDra);
         Load(money.nextBtn, "Menu");
@@ -473,7 +475,6 @@ public static class Scenes
         var prize = Manager<PrizeIssue>("PrizeIssue");
         Fill(prize, "", "chars=3 Eye=9 charSpr=3");
         Hide(prize.Eye);
-        Hide(prize.nextBtn, prize.moreBtn, prize.AD);
         Load(prize.nextBtn, "Menu");
     }
 }

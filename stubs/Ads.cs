@@ -1,7 +1,11 @@
 // Stand-in for the two ad SDKs: HeyzapHandler (the rewarded-video bridge) and WelbeVel.Ads.Api
 // (IAdvertisement, IAdHandler, WelbeVelManager). One plain object serves both and shows no ad:
-// a preload reports a video available and showing one reports it complete.
+// a preload reports a video available on the next frame, as a network answers later, and showing
+// one reports it complete.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
 using WelbeVel.Ads.Api;
 
 namespace WelbeVel.Ads.Api
@@ -37,11 +41,21 @@ public class HeyzapHandler : IAdHandler
     /// <summary>The stand-in's own: whether the ad network has a video to give.</summary>
     public bool hasVideo = true;
     bool loaded;
+    readonly List<(double asked, bool found)> fetches = new List<(double asked, bool found)>();
 
-    public void PreloadRewardedVideoAd()
+    HeyzapHandler() { Engine.Frame += Answer; }
+
+    public void PreloadRewardedVideoAd() { fetches.Add((Engine.now, hasVideo)); }
+
+    /// <summary>At the end of each frame, answers the preloads asked before it began.</summary>
+    void Answer(float frameTime)
     {
-        loaded = hasVideo;
-        Report(hasVideo ? "OnRewardedVideoAdAvailable" : "OnRewardedVideoAdFetchFailed", "rewarded");
+        foreach (var fetch in fetches.Where(f => f.asked < Engine.now - frameTime / 2).ToList())
+        {
+            fetches.Remove(fetch);
+            loaded = fetch.found;
+            Report(fetch.found ? "OnRewardedVideoAdAvailable" : "OnRewardedVideoAdFetchFailed", "rewarded");
+        }
     }
 
     public bool IsRewardedVideoAvailable() { return loaded; }

@@ -1,7 +1,7 @@
 // Stand-in for the host's side of the Unity engine: a fixed frame step that runs Start, Update,
 // invokes, coroutines and tweens; scene loading that drops the old scene's objects; and pointer
-// input that reaches an object only when it is active in the hierarchy and no CanvasGroup on it or
-// a parent blocks raycasts or interaction. Unity has no such class: all of it is the stand-in's own.
+// input that reaches an object only when it is active in the hierarchy and neither it nor a parent
+// is scaled to zero or has a CanvasGroup that blocks raycasts or interaction. Unity has no such class: all of it is the stand-in's own.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -135,6 +135,7 @@ namespace UnityEngine
             {
                 CanvasGroup g = t.GetComponent<CanvasGroup>();
                 if (g != null && (!g.blocksRaycasts || !g.interactable)) return false;
+                if (t.localScale.x == 0 || t.localScale.y == 0) return false;
             }
             return true;
         }

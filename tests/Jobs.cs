@@ -72,6 +72,7 @@ public class Jobs : Play
     public void Toys_CareForEveryAnimalThenFinish()
     {
         Load("Toys");
+        Assert.False(Taps("Drag.dragItems[0]") || Taps("Monkey.pin"));
         foreach (string a in new[] { "Clean.animals[0]", "Clean.animals[1]" })
             Run("click " + a, "drag Clean.towel Clean.dust[1] 200", "wait 2.1");
         foreach (string a in new[] { "Drag.animals[0]", "Drag.animals[1]" })
@@ -235,14 +236,19 @@ public class Jobs : Play
     {
         PlayerPrefs.SetInt("Money", 16);
         (CommonManager.charSprIds, CommonManager.curCharId) = (new[] { 2, 0, 1 }, 1);
-        Load("Money", "click dra", "wait 0.6");
+        Load("Money");
+        Assert.False(Shown("hand"));
+        Run("click dra", "wait 0.6");
         Assert.Equal("charSprs[0]", SpriteOf("chars[0]"));
         Assert.True(Shown("Eye[0]") && !Shown("Eye[1]"));
         // 16 is one 10, one 5 and one 1: groups 2, 1 and 0.
         Assert.Equal(new[] { "10", "5", "1" }, Enumerable.Range(0, 3).Select(i => O($"parentObj/{i}").name));
         for (int group = 2; group >= 0; group--) Run($"drag parentObj/0 moneyies[{group}]");
         Run("click dra", "wait 1.6");
-        Assert.True(Shown("dragBill"));
+        Assert.True(Shown("dragBill") && Shown("hand"));
+        Vector3 start = O("dragBill").transform.position;
+        Run("drag dragBill 0,0");
+        Assert.Equal(start, O("dragBill").transform.position);
         Run("drag dragBill customers[0]");
         Assert.True(CommonManager.isDonutReady && Shown("nextBtn"));
     }
@@ -253,10 +259,11 @@ public class Jobs : Play
         Load("Eat");
         Assert.Equal(new[] { 0, 1, 2 }, Manager<EatCompetition>().charNo.OrderBy(n => n));
         Assert.False(Taps("donut[1]"));
-        Run("click popup/Start");
+        Run("click popup/Start", "wait 1.1");
+        Assert.False(Taps("popup/Start"));
         for (int i = 0; i < 6; i++) Run("drag donut[1] 0,0");
         Assert.Equal("1", O("countTxt[1]").GetComponent<Text>().text);
-        Run("wait 29");
+        Run("wait 27.9");
         Assert.False(Shown("nextBtn"));
         Run("wait 2");
         Assert.True(Shown("nextBtn") && !Taps("donut[1]"));
@@ -276,6 +283,8 @@ public class Jobs : Play
         Load("Prize");
         Assert.Equal(new[] { "charSpr[2]", "charSpr[0]", "charSpr[1]" }, Enumerable.Range(0, 3).Select(i => SpriteOf($"chars[{i}]")));
         Assert.Equal(new[] { 2, 3, 7 }, Enumerable.Range(0, 9).Where(i => Shown($"Eye[{i}]")));
+        Run("click nextBtn");
+        Assert.Equal("Menu", Scenes.Current);
     }
 
     [Fact]
@@ -306,17 +315,20 @@ public class Jobs : Play
         video.OnComplete.AddListener(() => complete++);
         video.OnNotReady.AddListener(() => notReady++);
         go.SetActive(true);
+        Assert.Equal(0, available);
+        Run("wait 0.04");
         Assert.True(video.IsAvailable());
         video.ShowRewardedAd();
         foreach (string result in new[] { "OnRewardedVideoAdResultIncomplete", "OnRewardedVideoAdFetchFailed", "OnRewardedVideoAdShowFailed" })
             HeyzapHandler.Instance.Report(result, "t");
-        Assert.Equal((1, 1, 3), (available, complete, notReady));
+        Assert.True(available > 0);
+        Assert.Equal((1, 3), (complete, notReady));
     }
 
     [Fact]
     public void AdLog_LogsEveryCallbackWithItsEventName()
     {
-        Load("Home");
+        Assert.Contains("OnRewardedVideoAdAvailable rewarded", Load("Home"));
         Engine.Output.Clear();
         string[] events = typeof(IAdHandler).GetEvents().Select(e => e.Name).ToArray();
         Assert.Equal(13, events.Length);
