@@ -81,8 +81,8 @@ public class BoxManager : MonoBehaviour {
 		panel3.SetActive (false);
 		if (defaultStart) {
 			StartDressup ();
+			ShowPanel3Props (0);
 		} 
-		ShowPanel3Props (0);
 		SetModelSprites ();
 	}
 
@@ -329,7 +329,7 @@ public class BoxManager : MonoBehaviour {
 	void DragCheck(){
 		for(int i=0;i<nonDragableIds.Length;i++){
 			for (int j = 0; j < curItemCount; j++) {
-				objMngr = panel3PropsImg [j].gameObject.GetComponent<ObjManager> ();
+				objMngr = panel3PropsImg [tempIndx+j].gameObject.GetComponent<ObjManager> ();
 				if(objMngr.myID == nonDragableIds[i]){
 					objMngr.isDragable = false;
 					break;

@@ -346,7 +346,7 @@ public class CleaningManager : MonoBehaviour {
 
 	private void StopParticle(){
 		if(CleanParticle.Length > 0 && curID == 0){
-			CleanParticle[curID].gameObject.SetActive(true); 
+			CleanParticle[curID].Stop(); 
 		}
 	}
 

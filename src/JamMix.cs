@@ -144,7 +144,7 @@ public class JamMix : MonoBehaviour {
 			if (isCustomMode) {
 				CustomEvent.Invoke ();
 			}
-			for (int a = (endIndx-ItemSeperator[setCount-1]); a < ItemSeperator [setCount-1]; a++) {
+			for (int a = (endIndx-ItemSeperator[setCount-1]); a < endIndx; a++) {
 				print ("For" + a);
 				TableItems [a].popUp (1, 0, popSpeed);
 

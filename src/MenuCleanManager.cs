@@ -138,5 +138,9 @@ public class MenuCleanManager : MonoBehaviour {
 		charEyes [CommonManager.curCharId*3+CommonManager.charSprIds [2]].SetActive (true);
 		moveChars [CommonManager.curCharId].SetSprite (charSprs [CommonManager.charSprIds [2]], 100, true);
 		moveChars [CommonManager.curCharId].moveTo (moveChars [CommonManager.curCharId], movePos1s [CommonManager.curCharId], 2f, gameObject, "ShowPopup",CommonManager.curCharId);
+		// The returned character keeps the slot, and the one who left waits as charSprIds[2].
+		int leftChar = CommonManager.charSprIds [CommonManager.curCharId];
+		CommonManager.charSprIds [CommonManager.curCharId] = CommonManager.charSprIds [2];
+		CommonManager.charSprIds [2] = leftChar;
 	}
 }

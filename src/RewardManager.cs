@@ -135,7 +135,7 @@ public class RewardManager : MonoBehaviour
 		// This rebuilds the stored flags, one character per item. For example, unlocking item 2 of
 		// "0000" stores "0010".
 		for (int i = 0; i < levelsComplete.Length; i++) {
-			s += levelsComplete [i];
+			s += levelsComplete [i] ?? PlayerPrefs.GetString (rewardName) [i].ToString ();
 		}
 			
 		PlayerPrefs.SetString (rewardName, s);

@@ -24,8 +24,6 @@ public class VideoAdsManager : MonoBehaviour
 
     void OnEnable()
     {
-		HeyzapHandler.Instance.PreloadRewardedVideoAd ();
-
 		// Handlers are added here and removed in OnDisable, so a disabled object gets no callbacks
 		// and re-enabling does not double-subscribe.
 		if (HeyzapHandler.Instance != null)

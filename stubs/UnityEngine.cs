@@ -348,6 +348,7 @@ namespace UnityEngine
         public MainModule main { get; } = new MainModule();
         public void Play() { Engine.Log("particles: " + name + " play"); }
         public void Emit(int count) { }
+        public void Stop() { Engine.Log("particles: " + name + " stop"); }
     }
 
     public class Rigidbody2D : Component

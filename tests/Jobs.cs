@@ -45,12 +45,16 @@ public class Jobs : Play
         Assert.Equal(1, CommonManager.curCharId);
 
         CommonManager.isDonutReady = true;
+        int returned = CommonManager.charSprIds[2];
         Load("Menu");
         Assert.False(Shown("popups[1]"));
         Run("wait 4.1");
         Assert.True(Shown("popups[1]"));
-        Assert.Equal(new[] { 3 + CommonManager.charSprIds[2] }, Enumerable.Range(3, 3).Where(i => Shown($"charEyes[{i}]")));
+        Assert.Equal(new[] { 3 + returned }, Enumerable.Range(3, 3).Where(i => Shown($"charEyes[{i}]")));
         Assert.Equal(O("movePos1s[1]").transform.position, O("moveChars[1]").transform.position);
+        Load("Menu");
+        Assert.Equal($"charSprs[{returned}]", SpriteOf("moveChars[1]"));
+        Assert.Equal(new[] { 3 + returned }, Enumerable.Range(3, 3).Where(i => Shown($"charEyes[{i}]")));
     }
 
     [Fact]
@@ -229,6 +233,18 @@ public class Jobs : Play
         Run("click ribben1");
         Assert.Equal("ribben2Sprs[3]", SpriteOf("ribben1"));
         Assert.True(Shown("nextBtn"));
+
+        LoadBox(box => box.defaultStart = false);
+        Assert.True(!Shown("panel3") && SpriteOf("modelPartImgs[0]") == "decorated");
+        LoadBox(box => (box.levelMode, box.p3Groups, box.nonDragableIds) = ("Dress", new[] { "41", "42", "42" }, new[] { 4 }));
+        Run("click p3BtnDown", "drag Panel3PropsParent/3 modelParts[0]");
+        Assert.True(Shown("Panel3PropsParent/3") && !Shown("modelParts[0]"));
+    }
+
+    static void LoadBox(System.Action<BoxManager> set)
+    {
+        Engine.SceneBuilder = name => { Scenes.Build(name); set(Manager<BoxManager>()); };
+        Run("load Box");
     }
 
     [Fact]
