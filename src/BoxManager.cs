@@ -130,10 +130,10 @@ public class BoxManager : MonoBehaviour {
 	void RewardSetup(){
 		if (isRewardAvailable) {
 			rewardChecks = new int[rewardIds.Length];
-			for (int xx = 0; xx < rewardChecks.Length; xx++) {
+			for (int i = 0; i < rewardChecks.Length; i++) {
 				// Unlock state is kept across sessions under the key levelMode+index; 1 means
 				// unlocked, 0 (the default) locked.
-				rewardChecks[xx] = PlayerPrefs.GetInt(levelMode+xx,0);
+				rewardChecks[i] = PlayerPrefs.GetInt(levelMode+i,0);
 			}
 		}
 	}

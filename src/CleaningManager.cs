@@ -252,11 +252,11 @@ public class CleaningManager : MonoBehaviour {
 	}
 
 	private void EnableBtn(){
-		int c = tempArr2[curBtn];
+		int btnId = tempArr2[curBtn];
 		for(int i=0; i<cleanIconBtn.Length; i++){
 			cleanIconBtn[i].EnableDrag(false);
 		}
-		cleanIconBtn[c].EnableDrag(true);
+		cleanIconBtn[btnId].EnableDrag(true);
 		curBtn++;
 	}
 

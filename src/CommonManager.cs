@@ -133,23 +133,22 @@ public class CommonManager : MonoBehaviour{
 
 	public static void UpdateLevels(int n)
 	{
-		string curLevel = string.Empty;
-		curLevel = PlayerPrefs.GetString("Level");
+		string savedLevels = PlayerPrefs.GetString("Level");
 		print(levelsComplete.Length);
 		// Each character of the saved string fills one level slot, and an unset slot is saved as
 		// "0". A string longer than 18 characters throws.
-		for (int i = 0; i < curLevel.Length; i++)
+		for (int i = 0; i < savedLevels.Length; i++)
 		{
-			levelsComplete[i] = curLevel[i].ToString();
+			levelsComplete[i] = savedLevels[i].ToString();
 		}
 		levelsComplete[n] = "1";
-		curLevel = string.Empty;
+		savedLevels = string.Empty;
 		for (int i = 0; i < levelsComplete.Length; i++)
 		{
-			curLevel += levelsComplete[i] ?? "0";
+			savedLevels += levelsComplete[i] ?? "0";
 		}
-		PlayerPrefs.SetString("Level", curLevel);
-		print("STR "+curLevel);
+		PlayerPrefs.SetString("Level", savedLevels);
+		print("STR "+savedLevels);
 	}
 
 	public static GameObject SetSpriteG(GameObject obj, Sprite spr, GameObject _panel3, GameObject _resize, GameObject[] _Btns)

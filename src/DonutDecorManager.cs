@@ -47,41 +47,41 @@ public class DonutDecorManager : MonoBehaviour
         // Each base owns a block of six sprites in every part array, so base 2 uses indices 12 to
         // 17. The loops below copy those five blocks into modelPropsSpr in part order: 0-5 from
         // part0, 6-11 from part1, up to 24-29 from part4. modelPropsSpr needs at least 30 slots,
-        // and each part array needs at least s + 6 entries.
-        int s = donetId * 6;
-        int sc = 0;
+        // and each part array needs at least startIndex + 6 entries.
+        int startIndex = donetId * 6;
+        int propIndex = 0;
         // The cream sprite sits in the same six-slot block as the base, so creamId must be 0 to 5.
-        cream.SetSprite(creamSprs[s+creamId], 100f, true);
-        for (int j=s;j< s + 6; j++)
+        cream.SetSprite(creamSprs[startIndex+creamId], 100f, true);
+        for (int j = startIndex; j < startIndex + 6; j++)
         {
-            modelPropsSpr[sc] = part0Sprs[j];
-            sc++;
+            modelPropsSpr[propIndex] = part0Sprs[j];
+            propIndex++;
         }
 
-        for (int j = s; j < s + 6; j++)
+        for (int j = startIndex; j < startIndex + 6; j++)
         {
-            modelPropsSpr[sc] = part1Sprs[j];
-            sc++;
+            modelPropsSpr[propIndex] = part1Sprs[j];
+            propIndex++;
         }
 
-        for (int j = s; j < s + 6; j++)
+        for (int j = startIndex; j < startIndex + 6; j++)
         {
-            modelPropsSpr[sc] = part2Sprs[j];
-            sc++;
+            modelPropsSpr[propIndex] = part2Sprs[j];
+            propIndex++;
         }
 
-        for (int j = s; j < s + 6; j++)
+        for (int j = startIndex; j < startIndex + 6; j++)
         {
-            modelPropsSpr[sc] = part3Sprs[j];
-            sc++;
+            modelPropsSpr[propIndex] = part3Sprs[j];
+            propIndex++;
         }
 
-        for (int j = s; j < s + 6; j++)
+        for (int j = startIndex; j < startIndex + 6; j++)
         {
-            modelPropsSpr[sc] = part4Sprs[j];
-            sc++;
+            modelPropsSpr[propIndex] = part4Sprs[j];
+            propIndex++;
         }
-        CommonManager.donut[1] = creamSprs[s + creamId];
+        CommonManager.donut[1] = creamSprs[startIndex + creamId];
 
         if (defaultStart)
         {
@@ -279,13 +279,13 @@ public class DonutDecorManager : MonoBehaviour
 
     void SetPanel3PropsSprites(int partID)
     {
-        int c = 0;
+        int indx = 0;
         if (isScrollAvailable)
         {
             curItemCount = panel3PropsImg.Length;
             // In scroll mode each part owns a run of p3ContentPropsCount sprites, and all of its
             // items show at once.
-            c = curPartID * p3ContentPropsCount;
+            indx = curPartID * p3ContentPropsCount;
         }
         else
         {
@@ -293,12 +293,12 @@ public class DonutDecorManager : MonoBehaviour
             // page. With "45", page 0 shows 4 items and page 1 shows 5. Page 1 then starts at
             // curPartID * panel3PropsCount + 4. A page can hold at most 9 items.
             curItemCount = int.Parse("" + p3Groups[curPartID][curP3GID]);
-            int d = 0;
+            int tempCount = 0;
             for (int i = 0; i < curP3GID; i++)
             {
-                d += int.Parse(""+ p3Groups[curPartID][i]);
+                tempCount += int.Parse(""+ p3Groups[curPartID][i]);
             }
-            c = curPartID * panel3PropsCount + d;
+            indx = curPartID * panel3PropsCount + tempCount;
         }
 
         GameObject[] temBtns = new GameObject[curItemCount];
@@ -314,28 +314,28 @@ public class DonutDecorManager : MonoBehaviour
         {            
             // A null sprite leaves its slot hidden, because ShowPanel3Props turned every button
             // off before this call.
-            if (panel3PropsSpr[c + i] != null)
+            if (panel3PropsSpr[indx + i] != null)
             {
                 objMngr = panel3PropsImg[tempIndx+i].gameObject.GetComponent<ObjManager>();
                 if (levelMode== "Dress")
                 {
                     // Dress mode sizes part 0 items at 55 and all other parts at 60.
                     if(curPartID==0)
-                        objMngr.btn.SetSprite(panel3PropsSpr[c + i], 55f);
+                        objMngr.btn.SetSprite(panel3PropsSpr[indx + i], 55f);
                     else if (curPartID == 1)
-                        objMngr.btn.SetSprite(panel3PropsSpr[c + i], 60f);
+                        objMngr.btn.SetSprite(panel3PropsSpr[indx + i], 60f);
                     else
-                        objMngr.btn.SetSprite(panel3PropsSpr[c + i], 60f);
+                        objMngr.btn.SetSprite(panel3PropsSpr[indx + i], 60f);
                 }
                 else
                 {
-                    objMngr.btn.SetSpriteG(panel3PropsSpr[c + i], panel3, Panel3PropsParent,temBtns);
+                    objMngr.btn.SetSpriteG(panel3PropsSpr[indx + i], panel3, Panel3PropsParent,temBtns);
                 }
                 
                 // The name carries the sprite index back to EndDrag, which parses it to choose
                 // modelPropsSpr[sprId]. The name must stay a plain number.
-                objMngr.myID = c + i;
-                objMngr.btn.name = "" + (c + i);
+                objMngr.myID = indx + i;
+                objMngr.btn.name = "" + (indx + i);
                 RectTransform rt = objMngr.GetComponent<RectTransform>();
                 yValue += rt.sizeDelta.y + propsGaps[curPartID];                
                 objMngr.btn.SetActive(true);
@@ -510,13 +510,13 @@ public class DonutDecorManager : MonoBehaviour
     /// Near the bottom (below 0.3) this returns 2, near the top (above 0.7) it returns 0, and in
     /// between it returns 1. The callers show only the arrow that points away from the current end.
     /// </summary>
-    int ValueCheck(float ft)
+    int ValueCheck(float value)
     {
-        if (ft < 0.3f)
+        if (value < 0.3f)
         {
             return 2;
         }
-        else if (ft > 0.7f)
+        else if (value > 0.7f)
         {
             return 0;
         }
@@ -565,8 +565,8 @@ public class DonutDecorManager : MonoBehaviour
 
             // A drop counts only within hitValue world units of the current part. A hit or a miss
             // both snap the prop back to startPos, because only the part image takes the sprite.
-            float d = Vector3.Distance(modelParts[curPartID].transform.position, curObj.transform.position);
-            if (d < hitValue)
+            float dist = Vector3.Distance(modelParts[curPartID].transform.position, curObj.transform.position);
+            if (dist < hitValue)
             {
                 modelParts[curPartID].GetComponent<Image>().sprite = modelPropsSpr[sprId];
                 modelParts[curPartID].SetActive(true);

@@ -124,12 +124,11 @@ public class MoneyManager : MonoBehaviour {
 
 	public void HitTest (GameObject obj)
 	{
-		float f = 0f;
 		objMngr = obj.GetComponent<ObjManager> ();
-		f = Vector3.Distance (moneyies [objMngr.myGroup].transform.position, obj.transform.position);
+		float dist = Vector3.Distance (moneyies [objMngr.myGroup].transform.position, obj.transform.position);
 		// A coin snaps only within 3 world units of the slot for its own myGroup. Any other slot
 		// never accepts it.
-		if (f < 3) {
+		if (dist < 3) {
 			obj.transform.position = moneyies [objMngr.myGroup].transform.position;
 			obj.SetActive (false);
 			obj.EnableDrag (false);
@@ -149,11 +148,10 @@ public class MoneyManager : MonoBehaviour {
 
 	public void HitTest1 (GameObject obj)
 	{
-		float f = 0f;
 		objMngr = obj.GetComponent<ObjManager> ();
-		f = Vector3.Distance (customers [0].transform.position, obj.transform.position);
-		print (f);
-		if (f < 3) {
+		float dist = Vector3.Distance (customers [0].transform.position, obj.transform.position);
+		print (dist);
+		if (dist < 3) {
 			obj.SetActive (false);
 			LevelEnd ();
 		} else {
