@@ -45,7 +45,7 @@ public class CleaningManager : MonoBehaviour {
         }
         else
         {
-            ErrorThrow("Cleaning Object Panel not set");
+            LogMessage("Cleaning Object Panel not set");
         }
 
         for (int i = 0; i < CleanObjects.Length; i++)
@@ -110,13 +110,13 @@ public class CleaningManager : MonoBehaviour {
         wastObj.VisibleObj(true);
         
 		if(isDragObjAtStart){
-			ErrorThrow("DRAG AND DROP STARTED");
+			LogMessage("DRAG AND DROP STARTED");
 					if(isPopupAvailable){
 						if(dragItemPopup != null){
 
 							dragItemPopup.SetActive(true);
 						}else{
-							ErrorThrow("Drag Item Popup Not Set");
+							LogMessage("Drag Item Popup Not Set");
 						}
 					}
 					if(DragObjects.Length>0){
@@ -126,16 +126,16 @@ public class CleaningManager : MonoBehaviour {
 							DragObjects[i].EnableDrag(true);
 						}
 					}else{
-						ErrorThrow("Drag Objects Not Set");
+						LogMessage("Drag Objects Not Set");
 					}
 						if(handArrow != null){
 							if(DragObjects[0] != null){
 								handArrow.arrowhandAnim(DragObjects[0],DragEndObjs[0],1.5f);
 							}else{
-								ErrorThrow("Drag Objects Not Set");
+								LogMessage("Drag Objects Not Set");
 							}
 						}else{
-							ErrorThrow("Arrow Hand Item Not Set");
+							LogMessage("Arrow Hand Item Not Set");
 						}
 		}else{
 			startCleaningProcess();
@@ -151,7 +151,7 @@ public class CleaningManager : MonoBehaviour {
 			curDragID = System.Int32.Parse(objName[1]); 
 			Pos = curObj.GetPosition();
 		}else{
-			ErrorThrow("Drag Object Not Set");
+			LogMessage("Drag Object Not Set");
 		}
 	}
 
@@ -174,13 +174,13 @@ public class CleaningManager : MonoBehaviour {
 						StarParticle.gameObject.SetPosition(DragEndObjs[i]);
 						StarParticle.Play();
 					}else{
-						ErrorThrow("Star Particle Not Set");
+						LogMessage("Star Particle Not Set");
 					}
 					
 					curObj.SetActive(false);
 					if(DragEndObjs.Length>i){
 					}else{
-						ErrorThrow("Drag End Item Not Set");
+						LogMessage("Drag End Item Not Set");
 					}
 					dragCount ++;
 					countTxt.text = dragCount+" / 5";
@@ -191,7 +191,7 @@ public class CleaningManager : MonoBehaviour {
 			}
 			checkDragItemEnd();
 		}else{
-			ErrorThrow("Drag Hit Object Not Set");
+			LogMessage("Drag Hit Object Not Set");
 		}
 		// Snaps back on every release. A successful drop has already hidden the object.
 		if(DragObjects.Length>0){
@@ -203,7 +203,7 @@ public class CleaningManager : MonoBehaviour {
 		// Completes only once every drag object has been dropped.
 		if(DragObjects.Length>0 && dragCount >= DragObjects.Length){
 				
-			ErrorThrow("DRAG AND DROP FINISHED");
+			LogMessage("DRAG AND DROP FINISHED");
             DragHit[0].moveTo(DragHit[0],dustbinPos,1);
 	
 				// Only inspector-assigned listeners are counted, so listeners added only at
@@ -219,7 +219,7 @@ public class CleaningManager : MonoBehaviour {
 	}
 
 	public void startCleaningProcess(){
-		ErrorThrow("CLEANING PROCESS STARTED");
+		LogMessage("CLEANING PROCESS STARTED");
 
 		for(int i=0; i<cleanIconBtn.Length; i++){
 			checkCanvasGroup(cleanIconBtn[i]);
@@ -268,10 +268,10 @@ public class CleaningManager : MonoBehaviour {
 				if(CleanPopup[n] != null){
 					CleanPopup[n].SetActive(true);
 				}else{
-					ErrorThrow("Clean Popup Not Set");
+					LogMessage("Clean Popup Not Set");
 				}
 			}else{
-				ErrorThrow("Clean Popup Not Set");
+				LogMessage("Clean Popup Not Set");
 			}
 		}
 		
@@ -287,7 +287,7 @@ public class CleaningManager : MonoBehaviour {
 		if(loader != null){
 			loader.SetActive(true);
 		}else{
-			ErrorThrow("Progress Loader Not Set");
+			LogMessage("Progress Loader Not Set");
 		}
 		setSounds(curID);
 
@@ -370,7 +370,7 @@ public class CleaningManager : MonoBehaviour {
 			// curBtn has already moved past the step just finished, so it equals the order length
 			// after the last one.
 			if(curBtn >= cleaningOrder.Length){ 
-				ErrorThrow("CLEANING LEVEL FINSIHED");
+				LogMessage("CLEANING LEVEL FINSIHED");
 				if(isIconClean){
 					cleanObjPanel.SetActive(false);
 				}
@@ -404,9 +404,9 @@ public class CleaningManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only logs. Execution continues after every "error".
+	/// Only logs, so execution goes on after a missing-field message.
 	/// </summary>
-	void ErrorThrow(string str){
+	void LogMessage(string str){
 		Debug.Log(str);
 	}
 }
