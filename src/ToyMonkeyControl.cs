@@ -61,8 +61,6 @@ public class ToyMonkeyControl : MonoBehaviour
     {
         hand.HideHand();
         curObj = obj;
-        startPos =  obj.transform.position;
-        curObj = obj;
         curObj.setAlpha(0);
         startPos = obj.transform.position;
         runObj.transform.rotation = obj.transform.rotation;

@@ -11,8 +11,7 @@ namespace WelbeVel.Ads.Debugging
     {
         private void Start()
         {
-            IAdvertisement adService = WelbeVelManager.Advertisement;
-            IAdHandler adHandler = adService.AdHandler;
+            IAdHandler adHandler = WelbeVelManager.Advertisement.AdHandler;
             // Handlers are added here and never removed. Each instance adds its own set, so two
             // instances log every event twice.
             SubscribeBannerEvents(adHandler);
