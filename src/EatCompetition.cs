@@ -116,14 +116,14 @@ public class EatCompetition : MonoBehaviour
         donutCount[donutCount.IndexOf(maxVal)] = 999;
         WinnerOrder[2] = donutCount.IndexOf(minVal);
         donutCount[donutCount.IndexOf(minVal)] = 999;
-        for(int i = 0; i < 3; i++)
+        for(int i = 0; i < donutCount.Count; i++)
         {
           if(donutCount[i] != 999)
           {
               WinnerOrder[1] = i;
           }
         }
-        for (int g = 0; g < 3; g++)
+        for (int g = 0; g < CommonManager.winnersOrder.Length; g++)
         {
             CommonManager.winnersOrder[g] = charNo[WinnerOrder[g]];
         }

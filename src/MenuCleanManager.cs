@@ -38,8 +38,8 @@ public class MenuCleanManager : MonoBehaviour {
 	}
 	public void GotoNextStep(){
 		int n = 0;
-		// Only the first four flags count, and n is how many are done, not which ones.
-		for (int a = 0; a < 4; a++) {
+		// n is how many flags are done, not which ones.
+		for (int a = 0; a < CommonManager.isMenuStepComplete.Length; a++) {
 			if (CommonManager.isMenuStepComplete [a] == true) {
 				n++;
 			}

@@ -9,7 +9,7 @@ public class PrizeIssue : MonoBehaviour {
 	int[]charNo = new int[3];
 	// Use this for initialization
 	void Start () {
-		for (int a = 0; a < 3; a++) {
+		for (int a = 0; a < charNo.Length; a++) {
 			charNo [a] = CommonManager.winnersOrder [a];
 
 		}
