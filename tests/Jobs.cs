@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using WelbeVel.Ads.Api;
 using Xunit;
 
-/// <summary>One test a job of shared/jobs.md, each played from its scene as a player would.</summary>
+/// <summary>One test a job of the game, each played from its scene as a player would.</summary>
 public class Jobs : Play
 {
     [Fact]
